@@ -145,6 +145,7 @@ namespace GoogleTranslatorAPI
             string requestUrl = this.Url + "&text=" + Uri.EscapeDataString(TextToTranslate ?? string.Empty) + "&langpair=" + this.LangPair1;
 
             WebClient myWebClient = new WebClient();
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             // One encoding, chosen from the destination language, decodes both responses,
             // including the English intermediate page.
             myWebClient.Encoding = System.Text.Encoding.GetEncoding(Encoding);
