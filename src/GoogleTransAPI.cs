@@ -144,7 +144,7 @@ namespace GoogleTranslatorAPI
             // A null input is sent as empty text rather than throwing.
             string requestUrl = this.Url + "&text=" + Uri.EscapeDataString(TextToTranslate ?? string.Empty) + "&langpair=" + this.LangPair1;
 
-            WebClient myWebClient = new WebClient();
+            using WebClient myWebClient = new WebClient();
             System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             // One encoding, chosen from the destination language, decodes both responses,
             // including the English intermediate page.
@@ -152,19 +152,21 @@ namespace GoogleTranslatorAPI
 
             string TranslatedToEnglish = myWebClient.DownloadString(requestUrl);
             // The 24 characters skipped are the 13-character "id=result_box" marker plus the 11
-            // characters of markup after it. If the marker is absent, IndexOf returns -1 and the
-            // cut starts at index 23 of the page instead.
+            // characters of markup after it. A page without the marker, or without a "</div"
+            // after it, holds no translation and fails like an unreadable response.
+            if (TranslatedToEnglish.IndexOf("id=result_box") < 0) throw new WebException("The translation page holds no id=result_box.");
             TranslatedToEnglish = TranslatedToEnglish.Substring(TranslatedToEnglish.IndexOf("id=result_box") + 24);
-            // Keeps text up to the first "</div" after the marker. If none follows, IndexOf
-            // returns -1 and Substring throws ArgumentOutOfRangeException.
-            TranslatedToEnglish = TranslatedToEnglish.Substring(0, TranslatedToEnglish.IndexOf("</div"));
+            // Keeps text up to the first "</div" after the marker.
+            if (TranslatedToEnglish.IndexOf("</div") < 0) throw new WebException("The translation page holds no </div after id=result_box.");
+            TranslatedToEnglish = WebUtility.HtmlDecode(TranslatedToEnglish.Substring(0, TranslatedToEnglish.IndexOf("</div")));
 
-            // The intermediate text is sent exactly as cut from the page, so any markup or HTML
-            // entities left in it go into the second request.
+            // The intermediate text is sent decoded from the page's HTML entities.
             string requestUrl2 = this.Url2 + "&text=" + Uri.EscapeDataString(TranslatedToEnglish) + "&langpair=" + this.LangPair2;
             string RealTranslation = myWebClient.DownloadString(requestUrl2);
+            if (RealTranslation.IndexOf("id=result_box") < 0) throw new WebException("The translation page holds no id=result_box.");
             RealTranslation = RealTranslation.Substring(RealTranslation.IndexOf("id=result_box") + 24);
-            RealTranslation = RealTranslation.Substring(0, RealTranslation.IndexOf("</div"));
+            if (RealTranslation.IndexOf("</div") < 0) throw new WebException("The translation page holds no </div after id=result_box.");
+            RealTranslation = WebUtility.HtmlDecode(RealTranslation.Substring(0, RealTranslation.IndexOf("</div")));
             return RealTranslation;
         }
         /// <summary>

@@ -59,6 +59,11 @@ namespace GoogleTranslatorAPI.Tests
             Assert.Equal("bonjour monde", queries[0]["text"]);
             Assert.Equal("en|de", queries[1]["langpair"]);
             Assert.Equal("hello world", queries[1]["text"]);
+
+            // Both pages are HTML, so their entities are decoded before the second hop and the return.
+            Assert.Equal("l'ami & moi", Translate(GoogleTransAPI.GetGermanString(), GoogleTransAPI.GetFrenchString(), "x",
+                Page("it&#39;s &lt;me&gt;"), Page("l&#39;ami &amp; moi")));
+            Assert.Equal("it's <me>", queries[3]["text"]);
         }
 
         [Fact]
@@ -78,12 +83,11 @@ namespace GoogleTranslatorAPI.Tests
             Translate(GoogleTransAPI.GetFrenchString(), GoogleTransAPI.GetGermanString(), null, Page(""), Page(""));
             Assert.Equal("", queries[0]["text"]);
 
+            // A page without the marker, or without "</div" after it, fails on either hop.
             byte[] noMarker = Encoding.ASCII.GetBytes("<html><div class=other>01234567890cut</div></html>");
-            Assert.Equal("01234567890cut", Translate(GoogleTransAPI.GetFrenchString(), GoogleTransAPI.GetGermanString(), "x",
-                Page("x"), noMarker));
-
-            Assert.Throws<ArgumentOutOfRangeException>(() => Translate(GoogleTransAPI.GetFrenchString(),
-                GoogleTransAPI.GetGermanString(), "x", Encoding.ASCII.GetBytes("<div id=result_box dir=\"ltr\">x</p>")));
+            byte[] noEnd = Encoding.ASCII.GetBytes("<div id=result_box dir=\"ltr\">x</p>");
+            foreach (byte[][] pages in new[] { new[] { noMarker, Page("y") }, new[] { noEnd, Page("y") }, new[] { Page("x"), noMarker }, new[] { Page("x"), noEnd } })
+                Assert.Throws<WebException>(() => Translate(GoogleTransAPI.GetFrenchString(), GoogleTransAPI.GetGermanString(), "x", pages));
         }
     }
 }
